@@ -61,3 +61,20 @@ public class BalanceData : ScriptableObject
 
     }
 }
+
+[System.Serializable]
+public class LevelData
+{
+    public int score;
+}
+
+[System.Serializable]
+public class MissionData
+{
+    public bool isLimited;
+    public int limitedAmount;
+    public int height;
+    public int cakes;
+    public int score;
+    public string description;
+}

@@ -247,7 +247,7 @@ public class CakeSpawner : MonoBehaviour
     /// </summary>
     public bool ComboCondition()
     {
-        if (GameController.gameMode == GameController.GameMode.Classic && GameController.Instance.cakesInRowCounter == 5)
+        if (GameController.gameMode == GameController.GameMode.Arcade && GameController.Instance.cakesInRowCounter == 5)
         {
             return true;
         }
@@ -309,7 +309,7 @@ public class CakeSpawner : MonoBehaviour
     /// </summary>
     public bool PerfectCondition()
     {
-        if (GameController.gameMode == GameController.GameMode.Classic && GameController.Instance.cakesInRowCounter >= 5)
+        if (GameController.gameMode == GameController.GameMode.Arcade && GameController.Instance.cakesInRowCounter >= 5)
         {
             return true;
         }

@@ -23,7 +23,7 @@ public class EmtyCakesCollision : MonoBehaviour
             }
 
         }
-        else if (other.gameObject.tag == "FirstCake" && GameController.gameMode == GameController.GameMode.ClassicMode)
+        else if (other.gameObject.tag == "FirstCake" && GameController.gameMode == GameController.GameMode.Arcade)
         {
             // Classic mode allows five and also resets the combo, which the mission branches never
             // do.

@@ -114,3 +114,11 @@ public class SpriteAnimation
     public int FPS = 30;
     public bool Loop = true;
 }
+
+public enum AnimationState
+{
+    Wait,
+    InProgress,
+    InLoop,
+    Stopping
+}

@@ -1,0 +1,47 @@
+// Stand-in for the Unity engine (UnityEngine): the UI components of UnityEngine.UI (Graphic, Image, Text, Slider, Button) and UnityEvent of UnityEngine.Events.
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1f;
+    }
+
+    public class Text : Graphic
+    {
+        public string text { get; set; }
+        public int fontSize { get; set; }
+    }
+
+    public class Slider : MonoBehaviour
+    {
+        public float value { get; set; }
+    }
+
+    public class Button : MonoBehaviour
+    {
+        public UnityEvent onClick { get; } = new UnityEvent();
+        public Graphic targetGraphic { get; set; }
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        UnityAction listeners;
+
+        public void AddListener(UnityAction call) => listeners += call;
+
+        public void Invoke() => listeners?.Invoke();
+    }
+}

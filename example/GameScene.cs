@@ -30,6 +30,7 @@ public static class GameScene
     static GameObject garbage;
     static GameObject[] triggers;
     static Dictionary<GameObject, float> lastRoadCakeX = new Dictionary<GameObject, float>();
+    static HashSet<Transform> falling = new HashSet<Transform>();
 
     static Text tapToPlay, buildText, perfectText, scoreToPass, missionDescription;
     static Text currentLevel, nextLevel, levelCompletedText;
@@ -55,6 +56,7 @@ public static class GameScene
     static void Build()
     {
         lastRoadCakeX.Clear();
+        falling.Clear();
 
         GameObject cameraObject = new GameObject("Main Camera");
         cameraObject.tag = "MainCamera";
@@ -229,7 +231,8 @@ public static class GameScene
         }
         foreach (Transform cake in fired)
         {
-            if (!cake.gameObject.activeInHierarchy || cake.tag != "Cake")
+            // A fired cake falls for one frame, then lands or misses.
+            if (!cake.gameObject.activeInHierarchy || cake.tag != "Cake" || falling.Add(cake))
             {
                 continue;
             }

@@ -44,7 +44,7 @@ public static class Program
         PlayerPrefs.Save();
     }
 
-    static bool Play(string[] words)
+    public static bool Play(string[] words)
     {
         int count;
         if (words[0] == "tap" && words.Length == 1)

@@ -168,9 +168,11 @@ namespace UnityEngine
                 return;
             }
             object wait = coroutine.routine.Current;
-            coroutine.resumeFrame = Time.frameCount + 1;
+            // Between frames, frameCount already names the next frame to run.
+            int now = InFrame ? Time.frameCount : Time.frameCount - 1;
+            coroutine.resumeFrame = now + 1;
             if (wait is WaitForSeconds seconds)
-                coroutine.resumeFrame = Time.frameCount + Math.Max(1, (int)Math.Ceiling(seconds.seconds / Time.Step - 0.0001));
+                coroutine.resumeFrame = now + Math.Max(1, (int)Math.Ceiling(seconds.seconds / Time.Step - 0.0001));
             else if (wait is Coroutine inner && !inner.done)
             {
                 coroutine.resumeFrame = int.MaxValue;

@@ -26,8 +26,7 @@ namespace UnityEngine
 
         public static float deltaTime => Step;
         public static float unscaledDeltaTime => Step;
-        public static int frameCount { get; internal set; }
-        public static float time => frameCount * Step;
+        internal static int frameCount { get; set; }
     }
 
     /// <summary>Button 0 is the touch; the host sets it and the edges are taken at each frame's start.</summary>

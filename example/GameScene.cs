@@ -24,6 +24,8 @@ public static class GameScene
     public static Button VibrationButton;
     public static Button[] MissionButtons;
 
+    static TubeController tube;
+    static Collider touching;
     static Transform tubeSpawnPoint;
     static Transform firedCakes;
     static Transform roadTransform;
@@ -57,6 +59,7 @@ public static class GameScene
     {
         lastRoadCakeX.Clear();
         falling.Clear();
+        touching = null;
 
         GameObject cameraObject = new GameObject("Main Camera");
         cameraObject.tag = "MainCamera";
@@ -107,7 +110,7 @@ public static class GameScene
         DataManager dataManager = gameObject.AddComponent<DataManager>();
         UI = new GameObject("UI").AddComponent<UIController>();
 
-        TubeController tube = new GameObject("Tube").AddComponent<TubeController>();
+        tube = new GameObject("Tube").AddComponent<TubeController>();
         tubeSpawnPoint = Child("TubeSpawnPoint", tube.gameObject).transform;
         Set(tube, "cameraController", cameraController);
         Set(tube, "uiController", UI);
@@ -116,9 +119,9 @@ public static class GameScene
         Set(tube, "container", firedCakes);
         Set(tube, "defaultPosition", new Vector3(0, 2, 0));
         tube.transform.localPosition = new Vector3(0, 2, 0);
-        tube.speedUpward = 0.2f;
+        tube.speedUpward = 0.5f;
         tube.speedDownward = 0.1f;
-        tube.fireOffsetY = 3;
+        tube.fireOffsetY = 1;
         tube.fireRate = 0.1f;
 
         garbage = Trigger<GarbageController>("Garbage", -3).gameObject;
@@ -223,7 +226,6 @@ public static class GameScene
     /// </summary>
     static void Physics()
     {
-        List<GameObject> roadCakes = CakeSpawner.Instance.spawnedCakes;
         List<Transform> fired = new List<Transform>();
         for (int i = 0; i < firedCakes.childCount; i++)
         {
@@ -236,32 +238,32 @@ public static class GameScene
             {
                 continue;
             }
-            Transform tower = null;
-            foreach (GameObject roadCake in roadCakes)
-            {
-                float distance = System.Math.Abs(roadCake.transform.position.x - cake.position.x);
-                if (roadCake.activeInHierarchy && roadCake.tag == "FirstCake" && distance <= TubeReach
-                    && (tower == null || distance < System.Math.Abs(tower.position.x - cake.position.x)))
-                {
-                    tower = roadCake.transform;
-                }
-            }
+            Transform tower = TowerUnder(cake.position.x);
             if (tower == null)
             {
                 garbage.SendMessage("OnTriggerEnter", cake.GetComponent<Collider>());
                 garbage.SendMessage("OnCollisionEnter", new Collision(cake.gameObject));
                 continue;
             }
-            Transform top = tower.GetChild(tower.childCount - 1);
-            if (top.GetComponent<CakeLanding>() == null)
-            {
-                top = tower;
-            }
+            Transform top = Top(tower);
             cake.position = new Vector3(cake.position.x, top.position.y + 1, tower.position.z);
             cake.gameObject.SendMessage("OnCollisionEnter", new Collision(top.gameObject));
         }
 
-        foreach (GameObject roadCake in roadCakes.ToArray())
+        // The tube's trigger touches the top cake of the tower under it, and holds the tube up.
+        Transform under = TowerUnder(tubeSpawnPoint.position.x);
+        if (under != null && Top(under) != under)
+        {
+            touching = Top(under).GetComponent<Collider>();
+            tube.gameObject.SendMessage("OnTriggerStay", touching);
+        }
+        else if (touching != null)
+        {
+            tube.gameObject.SendMessage("OnTriggerExit", touching);
+            touching = null;
+        }
+
+        foreach (GameObject roadCake in CakeSpawner.Instance.spawnedCakes.ToArray())
         {
             float x = roadCake.transform.position.x;
             float lastX;
@@ -282,6 +284,33 @@ public static class GameScene
             }
             lastRoadCakeX[roadCake] = x;
         }
+    }
+
+    /// <summary>
+    /// The nearest road cake within the tube's reach of x, or null.
+    /// </summary>
+    static Transform TowerUnder(float x)
+    {
+        Transform tower = null;
+        foreach (GameObject roadCake in CakeSpawner.Instance.spawnedCakes)
+        {
+            float distance = System.Math.Abs(roadCake.transform.position.x - x);
+            if (roadCake.activeInHierarchy && roadCake.tag == "FirstCake" && distance <= TubeReach
+                && (tower == null || distance < System.Math.Abs(tower.position.x - x)))
+            {
+                tower = roadCake.transform;
+            }
+        }
+        return tower;
+    }
+
+    /// <summary>
+    /// The tower's top fired cake, or the road cake itself when none has landed.
+    /// </summary>
+    static Transform Top(Transform tower)
+    {
+        Transform top = tower.GetChild(tower.childCount - 1);
+        return top.GetComponent<CakeLanding>() == null ? tower : top;
     }
 
     /// <summary>
@@ -315,7 +344,8 @@ public static class GameScene
                 road.Add(roadCake.transform.position.x.ToString("0.00") + " (" + (roadCake.transform.childCount - 1) + ")");
             }
         }
-        screen.Append("road cakes at x (cakes on them), the tube at 0: " + string.Join(", ", road));
+        screen.AppendLine("tube at x 0, height " + tube.transform.position.y.ToString("0.00"));
+        screen.Append("road cakes at x (cakes on them): " + string.Join(", ", road));
         return screen.ToString();
     }
 

@@ -18,6 +18,21 @@ public class LevelTests
     }
 
     [Fact]
+    public void TubeRisesOverATowerAndSinksBackWithTheCamera()
+    {
+        TestGame.Open();
+        Transform camera = Camera.main.transform;
+        Transform tube = Object.FindObjectOfType<TubeController>().transform;
+        TestGame.Play("tap", "wait 200", "hold 100");
+        Assert.InRange(tube.position.y, 2.3f, 3f);
+        Assert.InRange(camera.position.z, -16f, -15f);
+
+        TestGame.Play("wait 300");
+        Assert.InRange(tube.position.y, 1.9f, 2f);
+        Assert.InRange(camera.position.z, -10.1f, -10f);
+    }
+
+    [Fact]
     public void LevelCompleteSavesAndGoesOnToTheNextLevel()
     {
         GameController game = TestGame.Open();

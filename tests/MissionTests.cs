@@ -72,7 +72,7 @@ public class MissionTests
 
         Assert.Equal(GameController.GameStatement.Play, game.GameState);
         Assert.DoesNotContain("second chance", screen);
-        Assert.EndsWith("tube at 0: 2.99 (0)", screen);
+        Assert.EndsWith("(cakes on them): 2.99 (0)", screen);
         Assert.Equal(0, game.deletedFirstCakes);
         Assert.Equal(6, CakeSpawner.Instance.spawnedCakes.Count);
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using AdsSystem;
 using UnityEngine;
@@ -108,6 +106,29 @@ public class AdsTests
         finally
         {
             Restore();
+        }
+    }
+
+    [Fact]
+    public void ReInitRequestsAgainOnceTheInternetIsBack()
+    {
+        try
+        {
+            Start();
+            string log = TestGame.Log(() =>
+            {
+                Ads.Instance.ShowInterstitial();
+                GalrotorNative.HasInternet = false;
+                Ads.Instance.ReInit();
+                GalrotorNative.HasInternet = true;
+                Ads.Instance.ReInit();
+            });
+            Assert.Single(Regex.Matches(log, "ADS ADMOB INTERSTITIAL REQUEST"));
+            Assert.True(Ads.Instance.IsInterstitialLoaded);
+        }
+        finally
+        {
+            GalrotorNative.HasInternet = true;
         }
     }
 

@@ -27,7 +27,8 @@ namespace AdsSystem
         protected void Refuse(Action<bool> loadedCallback)
         {
             Logger.LogEvent(_source, _type, AD_EVENT.DISABLE);
-            loadedCallback?.Invoke(false);
+            if (loadedCallback != null)
+                loadedCallback(false);
         }
     }
 

@@ -41,7 +41,8 @@ namespace AdsSystem
             if (Disabled)
             {
                 Logger.LogEvent(_source, _type, AD_EVENT.DISABLE);
-                loadedCallback?.Invoke(false);
+                if (loadedCallback != null)
+                    loadedCallback(false);
                 return;
             }
 
@@ -51,7 +52,8 @@ namespace AdsSystem
             OnWatched = watchedCallback;
             if (IsLoaded)
             {
-                loadedCallback?.Invoke(true);
+                if (loadedCallback != null)
+                    loadedCallback(true);
             }
             else if (!InRequesting)
             {
@@ -85,7 +87,8 @@ namespace AdsSystem
             InRequesting = false;
             IsLoaded = true;
             Logger.LogEvent(_source, _type, AD_EVENT.LOADED, _id);
-            OnLoaded?.Invoke(true);
+            if (OnLoaded != null)
+                OnLoaded(true);
         }
 
         protected void HandleFailed(string message)
@@ -93,13 +96,15 @@ namespace AdsSystem
             InRequesting = false;
             IsLoaded = false;
             Logger.LogEvent(_source, _type, AD_EVENT.FAILED, message, _id);
-            OnLoaded?.Invoke(false);
+            if (OnLoaded != null)
+                OnLoaded(false);
         }
 
         protected void HandleOpened()
         {
             Logger.LogEvent(_source, _type, AD_EVENT.SHOW, _id);
-            OnShown?.Invoke();
+            if (OnShown != null)
+                OnShown();
         }
 
         protected void HandleRewarded()
@@ -113,7 +118,8 @@ namespace AdsSystem
             Logger.LogEvent(_source, _type, AD_EVENT.HIDE, _id);
             var callback = _rewarded ? OnWatched : OnClosed;
             _rewarded = false;
-            callback?.Invoke();
+            if (callback != null)
+                callback();
         }
     }
 }

@@ -44,7 +44,8 @@ namespace AdsSystem
         {
             if (index >= networks.Length)
             {
-                loadedCallback?.Invoke(false);
+                if (loadedCallback != null)
+                    loadedCallback(false);
                 return;
             }
 
@@ -57,7 +58,8 @@ namespace AdsSystem
                     return;
                 }
                 _loadedFrom = controller;
-                loadedCallback?.Invoke(true);
+                if (loadedCallback != null)
+                    loadedCallback(true);
             });
         }
     }

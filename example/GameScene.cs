@@ -241,8 +241,7 @@ public static class GameScene
             Transform tower = TowerUnder(cake.position.x);
             if (tower == null)
             {
-                garbage.SendMessage("OnTriggerEnter", cake.GetComponent<Collider>());
-                garbage.SendMessage("OnCollisionEnter", new Collision(cake.gameObject));
+                IntoGarbage(cake.gameObject);
                 continue;
             }
             Transform top = Top(tower);
@@ -252,9 +251,10 @@ public static class GameScene
 
         // The tube's trigger touches the top cake of the tower under it, and holds the tube up.
         Transform under = TowerUnder(tubeSpawnPoint.position.x);
-        if (under != null && Top(under) != under)
+        Transform underTop = under == null ? null : Top(under);
+        if (underTop != under)
         {
-            touching = Top(under).GetComponent<Collider>();
+            touching = underTop.GetComponent<Collider>();
             tube.gameObject.SendMessage("OnTriggerStay", touching);
         }
         else if (touching != null)
@@ -272,18 +272,31 @@ public static class GameScene
                 foreach (GameObject trigger in triggers)
                 {
                     float triggerX = trigger.transform.position.x;
-                    if (lastX > triggerX && x <= triggerX)
+                    if (lastX <= triggerX || x > triggerX)
+                    {
+                        continue;
+                    }
+                    if (trigger == garbage)
+                    {
+                        IntoGarbage(roadCake);
+                    }
+                    else
                     {
                         trigger.SendMessage("OnTriggerEnter", roadCake.GetComponent<Collider>());
-                        if (trigger == garbage)
-                        {
-                            garbage.SendMessage("OnCollisionEnter", new Collision(roadCake));
-                        }
                     }
                 }
             }
             lastRoadCakeX[roadCake] = x;
         }
+    }
+
+    /// <summary>
+    /// A cake falls into the garbage zone's trigger, then onto its floor, which removes it.
+    /// </summary>
+    static void IntoGarbage(GameObject cake)
+    {
+        garbage.SendMessage("OnTriggerEnter", cake.GetComponent<Collider>());
+        garbage.SendMessage("OnCollisionEnter", new Collision(cake));
     }
 
     /// <summary>

@@ -136,13 +136,14 @@ public class GameController : MonoBehaviour
     public void ScoreLandedCake(int cakesOnTower)
     {
         cakesInRowCounter++;
+        int points = balanceData.GetScoreByIndex(cakesOnTower);
         if (gameMode == GameMode.Arcade)
         {
-            currentScore += balanceData.GetScoreByIndex(cakesOnTower);
+            currentScore += points;
         }
         else
         {
-            missionScore += balanceData.GetScoreByIndex(cakesOnTower);
+            missionScore += points;
         }
 
         uiController.ShowNewScore();

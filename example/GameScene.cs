@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -139,6 +140,7 @@ public static class GameScene
     static void BuildUI(Camera camera, Renderer floor, Text scoreLine)
     {
         GameObject canvas = new GameObject("Canvas");
+        new GameObject("EventSystem").AddComponent<EventSystem>();
         tapToPlay = Ui<Text>("TapToPlay", canvas);
         tapToPlay.text = "Tap to play";
         MissionsButton = Ui<Button>("MissionsButton", canvas);

@@ -71,6 +71,8 @@ public static class Program
                 Console.WriteLine("(that button is not on the screen)");
                 return true;
             }
+            // As Unity delivers a tap on a button: pressed over it, released, then its click.
+            Hold(1, true);
             button.onClick.Invoke();
             GameScene.RunFrames(1);
         }
@@ -104,11 +106,12 @@ public static class Program
     }
 
     /// <summary>
-    /// The pointer is held for count frames, then let go for one.
+    /// The pointer is held for count frames, on the game's screen or over a UI object, then let go
+    /// for one.
     /// </summary>
-    static void Hold(int count)
+    static void Hold(int count, bool overUi = false)
     {
-        Host.SetPointer(true);
+        Host.SetPointer(true, overUi);
         GameScene.RunFrames(count);
         Host.SetPointer(false);
         GameScene.RunFrames(1);

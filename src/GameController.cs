@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -103,7 +104,8 @@ public class GameController : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetMouseButtonDown(0))
+        // A press on a button is that button's tap, not one on the game's screen.
+        if (Input.GetMouseButtonDown(0) && !IsPointerOverUI())
         {
             if (GameState == GameStatement.Menu)
             {
@@ -118,6 +120,15 @@ public class GameController : MonoBehaviour
                 SceneManager.LoadScene(0);
             }
         }
+    }
+
+    bool IsPointerOverUI()
+    {
+        if (Input.touchCount > 0)
+        {
+            return EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
+        }
+        return EventSystem.current.IsPointerOverGameObject();
     }
 
     /// <summary>

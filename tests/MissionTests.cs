@@ -12,11 +12,13 @@ public class MissionTests
         TestGame.Open();
         PlayerPrefs.SetInt("Mission_2", 1);
         GameScene.UI.missionBlockImageList[2].SetActive(false);
-        TestGame.Play("click missions");
+        string screen = TestGame.Play("click missions");
+        Assert.StartsWith("state: Menu, level mode", screen);
+        Assert.Contains("missions list: open", screen);
         Assert.True(GameScene.UI.missionBlockImageList[2].activeSelf);
         Assert.False(GameScene.UI.missionBlockImageList[1].activeSelf);
 
-        string screen = TestGame.Play("click mission 1");
+        screen = TestGame.Play("click mission 1");
         Assert.StartsWith("state: Menu, mission 1", screen);
         Assert.Contains("mission: Build one tower of 8 cakes", screen);
         Assert.Contains("score text: 0 / 1", screen);

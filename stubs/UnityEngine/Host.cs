@@ -9,8 +9,12 @@ namespace UnityEngine
 {
     public static class Host
     {
-        /// <summary>Touch or mouse button 0 held or not, from the next frame.</summary>
-        public static void SetPointer(bool held) => Input.requested = held;
+        /// <summary>Touch or mouse button 0 held or not, from the next frame, and whether it is over a UI object (there is no raycaster).</summary>
+        public static void SetPointer(bool held, bool overUi = false)
+        {
+            Input.requested = held;
+            Input.overUi = overUi;
+        }
 
         /// <summary>Runs frames; physics is the host's physics step, which sends collision messages.</summary>
         public static void RunFrames(int count, Action physics = null)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Application, Screen, Time, Input, Debug and Handheld, on a fixed 0.02 s frame.
+// Stand-in for the Unity engine (UnityEngine): Application, Screen, Time, Input with Touch, Debug and Handheld, on a fixed 0.02 s frame.
 using System;
 
 namespace UnityEngine
@@ -32,7 +32,7 @@ namespace UnityEngine
     /// <summary>Button 0 is the touch; the host sets it and the edges are taken at each frame's start.</summary>
     public static class Input
     {
-        internal static bool requested;
+        internal static bool requested, overUi;
         static bool held, down, up;
 
         internal static void NextFrame()
@@ -45,6 +45,15 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
+
+        /// <summary>The held pointer is one touch, finger 0.</summary>
+        public static int touchCount => held ? 1 : 0;
+        public static Touch GetTouch(int index) => new Touch();
+    }
+
+    public struct Touch
+    {
+        public int fingerId => 0;
     }
 
     /// <summary>The player log is stderr; stdout is left to the game's screen.</summary>

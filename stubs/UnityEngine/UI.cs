@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the UI components of UnityEngine.UI (Graphic, Image, Text, Slider, Button) and UnityEvent of UnityEngine.Events.
+// Stand-in for the Unity engine (UnityEngine): the UI components of UnityEngine.UI (Graphic, Image, Text, Slider, Button), UnityEvent of UnityEngine.Events and EventSystem of UnityEngine.EventSystems.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -43,5 +43,20 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => listeners += call;
 
         public void Invoke() => listeners?.Invoke();
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    /// <summary>The scene's event system; whether the pointer is over a UI object is what the host said.</summary>
+    public class EventSystem : MonoBehaviour
+    {
+        public static EventSystem current { get; private set; }
+
+        void OnEnable() => current = this;
+
+        public bool IsPointerOverGameObject() => Input.overUi;
+
+        public bool IsPointerOverGameObject(int pointerId) => Input.overUi;
     }
 }

@@ -10,12 +10,12 @@ public static class AndroidNativePopup
         {
             try
             {
-                UnityEngine.AndroidJavaClass UnityPlayer = new UnityEngine.AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                UnityEngine.AndroidJavaObject currentActivity = UnityPlayer.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
-                UnityEngine.AndroidJavaClass Toast = new UnityEngine.AndroidJavaClass("android.widget.Toast");
+                using UnityEngine.AndroidJavaClass UnityPlayer = new UnityEngine.AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                using UnityEngine.AndroidJavaObject currentActivity = UnityPlayer.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
+                using UnityEngine.AndroidJavaClass Toast = new UnityEngine.AndroidJavaClass("android.widget.Toast");
 
                 // 0 is Toast.LENGTH_SHORT.
-                UnityEngine.AndroidJavaObject context = Toast.CallStatic<UnityEngine.AndroidJavaObject>("makeText", currentActivity, message, 0);
+                using UnityEngine.AndroidJavaObject context = Toast.CallStatic<UnityEngine.AndroidJavaObject>("makeText", currentActivity, message, 0);
                 context.Call("show");
             }
             catch (System.Exception e)

@@ -13,8 +13,8 @@ public class CrossSceneSingelton<T> : MonoBehaviour where T : MonoBehaviour
     {
         get
         {
-            // Once any instance of this T is destroyed, Instance returns null for the rest of the
-            // session.
+            // Once the application quits, Instance returns null, so nothing is created while the
+            // objects are destroyed.
             if (applicationIsQuitting)
             {
                 return null;
@@ -49,7 +49,7 @@ public class CrossSceneSingelton<T> : MonoBehaviour where T : MonoBehaviour
         }
     }
 
-    public void OnDestroy()
+    public void OnApplicationQuit()
     {
         applicationIsQuitting = true;
     }

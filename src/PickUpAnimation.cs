@@ -10,6 +10,7 @@ public class PickUpAnimation : MonoBehaviour
 {
     Transform _ui;
     Transform _lastMoved;
+    List<Transform> _moving = new List<Transform>();
     [SerializeField]
     private Vector3 _endScale;
     [SerializeField]
@@ -38,6 +39,7 @@ public class PickUpAnimation : MonoBehaviour
     {
         _ui = target;
         _lastMoved = trans;
+        _moving.Add(trans);
         StartCoroutine(MoveCorutine(trans));
     }
 
@@ -70,13 +72,17 @@ public class PickUpAnimation : MonoBehaviour
                 yield return null;
             }
             Destroy(trans.gameObject);
+            _moving.Remove(trans);
         }
     }
 
     void OnDisable()
     {
-        // Only the last moved object is destroyed. Objects from earlier calls stop where they are
-        // when coroutines end.
+        // Every object still moving is destroyed, not only the last one.
+        foreach (Transform moving in _moving)
+            if (moving != null)
+                Destroy(moving.gameObject);
+        _moving.Clear();
         if (_lastMoved != null)
         {
             Destroy(_lastMoved.gameObject);

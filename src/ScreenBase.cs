@@ -46,6 +46,8 @@ public class ScreenBase : MonoBehaviour
 
 
 
+        // Hiding stops a Show fade that is still running, and its callback with it.
+        _showing = false;
         if (faded)
         {
             _hiding = true;
@@ -82,6 +84,8 @@ public class ScreenBase : MonoBehaviour
         }
 
         gameObject.SetActive(true);
+        // Fading in or Set stops a Hide fade that is still running, and its callback with it.
+        _hiding = false;
 
         if (faded)
         {

@@ -18,6 +18,8 @@ public class SpriteAnimationController : MonoBehaviour
 
     int nextIndex;
 
+    bool loopReplaced;
+
     void Awake()
     {
         thisImage = GetComponent<Image>();
@@ -62,7 +64,13 @@ public class SpriteAnimationController : MonoBehaviour
     IEnumerator Animating(SpriteAnimation animation)
     {
         if (animationState == AnimationState.InLoop)
+        {
             animationState = AnimationState.Stopping;
+            loopReplaced = true;
+        }
+        // Marked at once, so OnEnable right after Awake sees the animation already started.
+        else if (animationState == AnimationState.Wait)
+            animationState = AnimationState.InProgress;
         // Returns at once unless the state is Stopping. It is left when the old loop sets the
         // state to Wait.
         yield return StartCoroutine(WaitStopAnimating());
@@ -84,19 +92,20 @@ public class SpriteAnimationController : MonoBehaviour
         } while (animationState == AnimationState.InLoop);
         animationState = AnimationState.Wait;
         // Plays the following list entries in order once this one ends. A looping entry stops the
-        // chain until StopAnimating is called.
-        if (nextIndex + 1 < Animations.Count)
+        // chain until StopAnimating is called; a loop stopped by a newer Play leaves the chain to it.
+        if (!loopReplaced && nextIndex + 1 < Animations.Count)
         {
             nextIndex++;
             Play(Animations[nextIndex]);
         }
+        loopReplaced = false;
     }
 
     void OnEnable()
     {
-        // Enabling the object resumes at the current entry, so an animation started in Awake may
-        // be started a second time here.
-        Play(Animations[nextIndex]);
+        // Enabling the object resumes at the current entry, unless Awake has just started it.
+        if (animationState == AnimationState.Wait)
+            Play(Animations[nextIndex]);
     }
 
     void OnDisable()

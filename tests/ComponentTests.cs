@@ -58,6 +58,20 @@ public class ComponentTests
         Assert.Equal(0, group.alpha);
         screen.Hide(true, () => calls += "again");
         Assert.Equal("shown again hidden again", calls);
+
+        // a Show during a Hide's fade, and a Hide during a Show's fade, leave the next call working
+        screen.Show(false);
+        screen.Hide();
+        Host.RunFrames(2);
+        screen.Show();
+        Host.RunFrames(2);
+        screen.Hide();
+        Host.RunFrames(10);
+        Assert.False(screen.gameObject.activeSelf);
+        screen.Show();
+        Host.RunFrames(10);
+        Assert.True(screen.gameObject.activeSelf);
+        Assert.Equal(1, group.alpha);
     }
 
     [Fact]
@@ -96,33 +110,52 @@ public class ComponentTests
     [Fact]
     public void SpriteAnimationPlaysAnEntrysFramesThenTheNext()
     {
-        Sprite a1 = new Sprite(), a2 = new Sprite(), b1 = new Sprite();
+        Sprite a1 = new Sprite(), a2 = new Sprite(), b1 = new Sprite(), c1 = new Sprite();
         Image image = null;
-        Scene(() =>
+        SpriteAnimationController controller = null;
+        void Open(bool playOnAwake, params SpriteAnimation[] animations) => Scene(() =>
         {
             var root = new GameObject("animated");
             image = root.AddComponent<Image>();
-            root.AddComponent<SpriteAnimationController>().Animations = new List<SpriteAnimation>
-            {
-                new SpriteAnimation { Frames = new List<Sprite> { a1, a2 }, FPS = 10, Loop = false },
-                new SpriteAnimation { Frames = new List<Sprite> { b1 }, Loop = false },
-            };
+            controller = root.AddComponent<SpriteAnimationController>();
+            controller.PlayOnAwake = playOnAwake;
+            controller.Animations = new List<SpriteAnimation>(animations);
         });
-        var shown = new List<Sprite>();
+        SpriteAnimation Entry(bool loop, params Sprite[] sprites) =>
+            new SpriteAnimation { Frames = new List<Sprite>(sprites), FPS = 10, Loop = loop };
         var frames = new List<int>();
-        for (int frame = 0; frame < 30; frame++)
+        List<Sprite> Shown()
         {
-            Host.RunFrames(1);
-            if (image.sprite != null && (shown.Count == 0 || shown[^1] != image.sprite))
+            var shown = new List<Sprite>();
+            frames.Clear();
+            for (int frame = 0; frame < 40; frame++)
             {
-                shown.Add(image.sprite);
-                frames.Add(frame);
+                if (image.sprite != null && (shown.Count == 0 || shown[^1] != image.sprite))
+                {
+                    shown.Add(image.sprite);
+                    frames.Add(frame);
+                }
+                Host.RunFrames(1);
             }
+            return shown;
         }
 
-        Assert.Equal(new[] { a1, a2, b1 }, shown);
+        Open(false, Entry(false, a1, a2), Entry(false, b1));
+        Assert.Equal(new[] { a1, a2, b1 }, Shown());
         // FPS 10: a frame lasts 5 engine frames
         Assert.Equal(5, frames[1] - frames[0]);
+
+        // played on Awake, each entry still plays once, in order
+        Open(true, Entry(false, a1, a2), Entry(false, b1), Entry(false, c1));
+        Assert.Equal(new[] { a1, a2, b1, c1 }, Shown());
+
+        // a Play stops the loop, then the list goes on after it, not beside it
+        Open(false, Entry(true, a1, a2), Entry(false, b1));
+        Host.RunFrames(12);
+        Sprite looped = image.sprite;
+        controller.Play(Entry(false, c1));
+        Assert.Equal(new[] { looped, c1, b1 }, Shown());
+        Assert.InRange(frames[2] - frames[1], 5, 8);
     }
 
     [Fact]
@@ -212,6 +245,7 @@ public class ComponentTests
         Kept kept = Kept.Instance;
         Assert.NotNull(kept);
         SceneManager.LoadScene(0);
+        Assert.Same(existing, Found.Instance);
         Assert.True(kept != null);
         Assert.Same(kept, Kept.Instance);
         Assert.Single(Object.FindObjectsOfType(typeof(Kept)));

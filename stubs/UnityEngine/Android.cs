@@ -3,13 +3,18 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : System.IDisposable
     {
         internal readonly string javaName;
 
         internal AndroidJavaObject(string javaName)
         {
             this.javaName = javaName;
+        }
+
+        /// <summary>There is no Java reference to release.</summary>
+        public void Dispose()
+        {
         }
 
         public void Call(string methodName, params object[] args) => Debug.Log(Describe(methodName, args));

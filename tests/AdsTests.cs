@@ -51,13 +51,16 @@ public class AdsTests
     }
 
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void DisabledAdsLoadNoBannerOrInterstitialButTheRewarded(bool storedBeforeStart)
+    [InlineData(false, "ADMOB")]
+    [InlineData(true, "ADMOB")]
+    [InlineData(false, "FACEBOOK")]
+    public void DisabledAdsLoadNoBannerOrInterstitialButTheRewarded(bool storedBeforeStart, string first)
     {
         try
         {
             PlayerPrefs.DeleteAll();
+            if (first == "FACEBOOK")
+                GalrotorNative.RequestType = AdsRequestType.FACEBOOK_ADMOB;
             if (storedBeforeStart)
                 PlayerPrefs.SetInt("AdsDisabled", 0);
             string log = Start(true);
@@ -77,7 +80,9 @@ public class AdsTests
             Assert.True(Ads.Instance.IsRewardLoaded);
             Assert.Contains("ADS FACEBOOK BANNER DISABLE", log);
             Assert.Contains("ADS FACEBOOK INTERSTITIAL DISABLE", log);
-            Assert.Equal(!storedBeforeStart, log.Contains("ADS ADMOB BANNER SHOW"));
+            Assert.Equal(!storedBeforeStart, log.Contains("ADS " + first + " BANNER SHOW"));
+            // the shown banner's view is taken off the screen
+            Assert.Equal(!storedBeforeStart, Regex.IsMatch(log, "(BannerView|AdView) .* (destroyed|disposed)"));
         }
         finally
         {
@@ -118,6 +123,13 @@ public class AdsTests
             string log = TestGame.Log(() =>
             {
                 Ads.Instance.ShowInterstitial();
+                Ads.Instance.ReInit();
+                Ads.Instance.ReInit();
+            });
+            // with the internet on all along, nothing is requested again
+            Assert.DoesNotContain("ADS ADMOB INTERSTITIAL REQUEST", log);
+            log = TestGame.Log(() =>
+            {
                 GalrotorNative.HasInternet = false;
                 Ads.Instance.ReInit();
                 GalrotorNative.HasInternet = true;

@@ -24,6 +24,8 @@ namespace AdsSystem
 
         public void CancelRequest() { }
 
+        public void Dispose() { }
+
         protected void Refuse(Action<bool> loadedCallback)
         {
             Logger.LogEvent(_source, _type, AD_EVENT.DISABLE);

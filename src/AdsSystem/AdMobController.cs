@@ -82,9 +82,10 @@ namespace AdsSystem
 
         public void DisableBannerAd()
         {
-            // Callbacks are cleared before the slot is replaced, so a pending load does not notify
-            // anyone afterwards.
+            // Callbacks are cleared and a loaded view is destroyed before the slot is replaced, so
+            // a pending load does not notify anyone afterwards and no banner stays on screen.
             Banner.CancelRequest();
+            Banner.Dispose();
             Banner = new AdDisableBanner();
         }
 

@@ -105,7 +105,7 @@ namespace AdsSystem
 
         /// <summary>
         /// Requests ads again only after an earlier call found no internet. With reInited starting
-        /// true, the first call only clears the flag.
+        /// true, calls while the internet stays on request nothing.
         /// </summary>
         public void ReInit()
         {
@@ -115,7 +115,7 @@ namespace AdsSystem
                 RequestInterstitial();
                 RequestBanner(BannerSize.SMART_BANNER, BannerPosition.BOTTOM, (res) => { ShowBanner(); });
             }
-            else
+            else if (!HasInternet)
                 reInited = false;
         }
 

@@ -48,6 +48,16 @@ namespace AdsSystem
             adView.LoadAd();
         }
 
+        public void Dispose()
+        {
+            if (adView != null && IsLoaded)
+            {
+                adView.Dispose();
+                adView = null;
+                IsLoaded = false;
+            }
+        }
+
         protected override void Present()
         {
             if (!_isShown)

@@ -52,6 +52,7 @@ namespace AdsSystem
         public void DisableBannerAd()
         {
             Banner.CancelRequest();
+            Banner.Dispose();
             Banner = new AdDisableBanner(AD_SOURCE.FACEBOOK);
         }
 

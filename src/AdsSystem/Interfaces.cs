@@ -30,6 +30,9 @@ namespace AdsSystem
 
     public interface IAdBunner : IAdSlot
     {
+        /// <summary>Destroys a loaded banner view, so it no longer shows.</summary>
+        void Dispose();
+
         void Request(string id, BannerSize size = BannerSize.SMART_BANNER, BannerPosition position = BannerPosition.BOTTOM,
             Action<bool> loadedCallback = null, Action shownCalback = null, Action hidedCalback = null);
     }

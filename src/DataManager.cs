@@ -20,12 +20,11 @@ public class DataManager : MonoBehaviour
         }
         else
         {
-            int a = GameController.Instance.balanceData.levelsData.Length - 1;
+            int lastLevel = GameController.Instance.balanceData.levelsData.Length - 1;
             // Past the last authored level the target grows by 10000 per level. With 5 levels, a
             // last score of 800 and saved level 6, the target is 800 + (6-4)*10000 + 10000 =
             // 30800.
-            int b = GameController.Instance.balanceData.levelsData[a].score + ((PlayerPrefs.GetInt(currentLevelKey, 0) - (GameController.Instance.balanceData.levelsData.Length - 1)) * 10000) + 10000;
-            GameController.Instance.scoreToPass = b;
+            GameController.Instance.scoreToPass = GameController.Instance.balanceData.levelsData[lastLevel].score + ((PlayerPrefs.GetInt(currentLevelKey, 0) - lastLevel) * 10000) + 10000;
 
         }
 
@@ -40,11 +39,10 @@ public class DataManager : MonoBehaviour
             }
             else
             {
-                int a = GameController.Instance.balanceData.levelsData.Length - 1;
+                int lastLevel = GameController.Instance.balanceData.levelsData.Length - 1;
                 // This drops the extra 10000, so in the example above saved level 6 starts at
                 // 20800.
-                int b = GameController.Instance.balanceData.levelsData[a].score + ((PlayerPrefs.GetInt(currentLevelKey, 0) - (GameController.Instance.balanceData.levelsData.Length - 1)) * 10000);
-                GameController.Instance.currentScore = b;
+                GameController.Instance.currentScore = GameController.Instance.balanceData.levelsData[lastLevel].score + ((PlayerPrefs.GetInt(currentLevelKey, 0) - lastLevel) * 10000);
                 GameController.Instance.startScore = GameController.Instance.currentScore;
 
 
@@ -54,12 +52,12 @@ public class DataManager : MonoBehaviour
 
     public void GoNextLevelAndSave()
     {
-        int x = PlayerPrefs.GetInt(currentLevelKey, 0);
+        int level = PlayerPrefs.GetInt(currentLevelKey, 0);
 
        // The counter has no upper bound. Levels past the data use the extrapolated values in Load.
-       x++;
+       level++;
 
-        PlayerPrefs.SetInt(currentLevelKey, x);
+        PlayerPrefs.SetInt(currentLevelKey, level);
         PlayerPrefs.Save();
     }
 

@@ -36,7 +36,7 @@ public class UIController : MonoBehaviour
     /// <summary>
     /// Starts at a value that differs from the first perfect count, so the first hit animates.
     /// </summary>
-    int tempValue = 999;
+    int lastPerfectValue = 999;
 
     [Header("UI items lists")]
     [SerializeField] Camera camera;
@@ -94,7 +94,7 @@ public class UIController : MonoBehaviour
 
     List<Text> scoreDisplays = new List<Text>();
     Coroutine coroutinePerfectText;
-    string tempTopScoreText = "123456789";
+    string lastScoreToPassText = "123456789";
     /// <summary>
     /// Keeps the score-to-pass animation from playing during Start.
     /// </summary>
@@ -317,10 +317,10 @@ public class UIController : MonoBehaviour
     /// </summary>
     void PlayAnimationPerfectText(int value)
     {
-        if (tempValue != value)
+        if (lastPerfectValue != value)
         {
             perfectDisplay.gameObject.GetComponent<Animation>().Play();
-            tempValue = value;
+            lastPerfectValue = value;
         }
     }
 
@@ -450,10 +450,10 @@ public class UIController : MonoBehaviour
         }
 
         // The pulse plays only when the text actually changes after Start.
-        if (tempTopScoreText != scoreToPassDisplay.text && invokeAtStart == false)
+        if (lastScoreToPassText != scoreToPassDisplay.text && invokeAtStart == false)
         {
             scoreToPassAnimation.Play();
-            tempTopScoreText = scoreToPassDisplay.text;
+            lastScoreToPassText = scoreToPassDisplay.text;
         }
     }
 

@@ -15,8 +15,8 @@ public static class AndroidNativePopup
                 using UnityEngine.AndroidJavaClass Toast = new UnityEngine.AndroidJavaClass("android.widget.Toast");
 
                 // 0 is Toast.LENGTH_SHORT.
-                using UnityEngine.AndroidJavaObject context = Toast.CallStatic<UnityEngine.AndroidJavaObject>("makeText", currentActivity, message, 0);
-                context.Call("show");
+                using UnityEngine.AndroidJavaObject toast = Toast.CallStatic<UnityEngine.AndroidJavaObject>("makeText", currentActivity, message, 0);
+                toast.Call("show");
             }
             catch (System.Exception e)
             {
